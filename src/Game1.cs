@@ -153,6 +153,9 @@ namespace WindowsGame1
             // registered.
             Components.Add(new GamerServicesComponent(this));
             graphics = new GraphicsDeviceManager(this);
+            // The game is laid out for XNA's default 800x600 back buffer.
+            graphics.PreferredBackBufferWidth = 800;
+            graphics.PreferredBackBufferHeight = 600;
             Content.RootDirectory = "Content";
         }
 
@@ -499,6 +502,22 @@ namespace WindowsGame1
             }
             
             base.Update(gameTime);
+        }
+
+        /// <summary>
+        /// This is called when the game should draw itself.
+        /// </summary>
+        /// <param name="gameTime">Provides a snapshot of timing values.</param>
+        protected override void Draw(GameTime gameTime)
+        {
+            graphics.GraphicsDevice.Clear(Color.Black);
+            // The 800x600 frame is drawn shrunk into the title-safe area (see Initialize).
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, combomatrix);
+            endgame();
+            spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), dialoguetext, new Vector2(50, 560), Color.White);
+            spriteBatch.End();
+
+            base.Draw(gameTime);
         }
         private void vline(int X, int Y)
         {
