@@ -256,15 +256,13 @@ namespace WindowsGame1
             credits[85] = "         by K-Wix";
             credits[86] = "";
             credits[87] = "------------------------------------";
-            // These credit lines are built here at start-up, so they use whatever gamer holds
-            // before any sign-in in Update.
-            credits[88] = "Dedicated Player -    " + gamer;
+            // credits[88] and credits[94] name the gamer, so the control screen builds them once
+            // the gamertag is known.
             credits[89] = "";
             credits[90] = "You are watching this, right?";
             credits[91] = "";
             credits[92] = "Right.......";
             credits[93] = "";
-            credits[94] = "What kind of name is " + gamer+", anyway?";
             credits[95] = "";
             credits[96] = "Watch out for the toast, dude!";
             credits[97] = "";
@@ -497,8 +495,18 @@ namespace WindowsGame1
                     {
                         pausenoise.Play();
                         gamemode = 0;
+                        // The run starts again, so the clock does too.
+                        gameclockoffset = gameTime.TotalRealTime;
+                        resetcircle();
                     }
                 }
+            }
+            // resetcircle starts the pad's vibration for 20 frames.
+            if (vibrationcount > 0)
+            {
+                vibrationcount--;
+                if (vibrationcount == 0)
+                    GamePad.SetVibration(player, 0, 0);
             }
             
             base.Update(gameTime);
@@ -511,13 +519,1341 @@ namespace WindowsGame1
         protected override void Draw(GameTime gameTime)
         {
             graphics.GraphicsDevice.Clear(Color.Black);
+            // The trial menu's Start leaves gamemode at -1: the run and its clock begin here.
+            if (gametype == "time trial" && gamemode == -1)
+            {
+                gameclockoffset = gameTime.TotalRealTime;
+                resetcircle();
+                gamemode = 0;
+            }
             // The 800x600 frame is drawn shrunk into the title-safe area (see Initialize).
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, combomatrix);
-            endgame();
+            if ((gametype == "world tour" || gametype == "time trial") && (gamemode >= 0 && gamemode < 20))
+            {
+                // Start toggles the pause on its press, once until it is released.
+                if (!pausekeyspressed)
+                {
+                    if (GamePad.GetState(player).Buttons.Start == ButtonState.Pressed && pausedelay == 0)
+                    {
+                        pausekeyspressed = true;
+                        pausenoise.Play();
+                        pausemode = !pausemode;
+                        // The trial clock leaves the pause out.
+                        if (pausemode)
+                        {
+                            pausestart = gameTime.TotalRealTime;
+                        }
+                        else
+                        {
+                            pauseend = gameTime.TotalRealTime;
+                            gameclockoffset += pauseend - pausestart;
+                        }
+                    }
+                }
+                if (pausekeyspressed)
+                {
+                    if (GamePad.GetState(player).Buttons.Start == ButtonState.Released)
+                    {
+                        pausekeyspressed = false;
+                    }
+                }
+                // Reaching a level opens it on the world tour grid from then on.
+                if (gametype == "world tour" && (world - 1) * 20 + gamemode + 1 > lvlunlock)
+                {
+                    lvlunlock = (world - 1) * 20 + gamemode + 1;
+                    IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
+                    StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
+                    if (device.IsConnected)
+                    {
+                        StorageContainer container = device.OpenContainer("WindowsGame1");
+                        StreamWriter Write = new StreamWriter(File.Open(Path.Combine(container.Path, "lvlunlock.txt"), FileMode.Create));
+                        Write.WriteLine(lvlunlock);
+                        Write.Close();
+                        container.Dispose();
+                    }
+                }
+                bool inabox = false;
+                level(ref inabox);
+                spriteBatch.Draw(greencircle, new Rectangle((int)greencircleX - 15, (int)greencircleY - 15, 30, 30), Color.White);
+                spriteBatch.Draw(border, new Rectangle(0, 0, 800, 600), Color.White);
+                if (gametype == "time trial")
+                {
+                    gameclocktext = gameclock.Minutes + " : " + gameclock.Seconds;
+                    spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), gameclocktext, new Vector2(360, 5), Color.White);
+                }
+                else
+                {
+                    spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), "Fails - " + fails, new Vector2(340, 5), Color.White);
+                }
+                if (pausemode)
+                {
+                    spriteBatch.Draw(pausescreen, new Rectangle(0, 0, 800, 600), Color.White);
+                    // B quits to the main menu, which starts its own song.
+                    if (GamePad.GetState(player).Buttons.B == ButtonState.Pressed)
+                    {
+                        pausemode = false;
+                        MediaPlayer.Stop();
+                        resetcircle();
+                        gamemode = 20;
+                        gametype = "main menu";
+                    }
+                }
+            }
+            else if (gamemode >= 100 && gamemode <= 102)
+            {
+                // How to play: three pages, A steps on when released, then the main menu.
+                switch (gamemode)
+                {
+                    case 100:
+                        spriteBatch.Draw(splain1, new Rectangle(0, 0, 800, 600), Color.White);
+                        break;
+                    case 101:
+                        spriteBatch.Draw(splain2, new Rectangle(0, 0, 800, 600), Color.White);
+                        break;
+                    case 102:
+                        spriteBatch.Draw(splain3, new Rectangle(0, 0, 800, 600), Color.White);
+                        break;
+                }
+                if (!abuttonpressed)
+                {
+                    if (GamePad.GetState(player).Buttons.A == ButtonState.Pressed)
+                    {
+                        abuttonpressed = true;
+                    }
+                }
+                if (abuttonpressed)
+                {
+                    if (GamePad.GetState(player).Buttons.A == ButtonState.Released)
+                    {
+                        abuttonpressed = false;
+                        pausenoise.Play();
+                        gamemode++;
+                        if (gamemode > 102)
+                            gamemode = 20;
+                    }
+                }
+            }
+            else if (gametype == "time trial" && gamemode == 222)
+            {
+                // Over the hour: Update starts the run again on Start.
+                spriteBatch.Draw(failscreen, new Rectangle(0, 0, 800, 600), Color.White);
+            }
+            else if (gametype == "credits")
+            {
+                // The credits scroll up a line every 30 pixels while the ghosts chase the circle to
+                // the endpoint, which leads back to the control screen.
+                creditmove--;
+                for (int i = 0; i < credits.Length; i++)
+                {
+                    spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), credits[i], new Vector2(150, creditmove + i * 30), Color.White);
+                }
+                ClockGhost(700, 500, 1);
+                ClockGhost2(50, 500, 1);
+                endpoint(740, 60);
+                spriteBatch.Draw(greencircle, new Rectangle((int)greencircleX - 15, (int)greencircleY - 15, 30, 30), Color.White);
+            }
+            else
+            {
+                endgame();
+            }
             spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), dialoguetext, new Vector2(50, 560), Color.White);
             spriteBatch.End();
 
             base.Draw(gameTime);
+        }
+        /// <summary>
+        /// Draws level gamemode of world and runs its hazards; inabox carries the frame's trippy
+        /// boxes.
+        /// </summary>
+        private void level(ref bool inabox)
+        {
+            switch (world)
+            {
+                case 1:
+                    switch (gamemode)
+                    {
+                        case 0:
+                            vline(300, 200);
+                            vline(300, 300);
+                            endpoint(550, 300);
+                            break;
+                        case 1:
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            endpoint(400, 450);
+                            break;
+                        case 2:
+                            vline(400, 0);
+                            vline(400, 100);
+                            vline(400, 200);
+                            vline(400, 300);
+                            endpoint(600, 150);
+                            break;
+                        case 3:
+                            hline(500, 300);
+                            hline(500, 400);
+                            vline(500, 300);
+                            endpoint(575, 350);
+                            break;
+                        case 4:
+                            vline(200, 0);
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(450, 200);
+                            vline(450, 300);
+                            vline(450, 400);
+                            vline(450, 500);
+                            endpoint(650, 450);
+                            break;
+                        case 5:
+                            hline(200, 150);
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(500, 150);
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            vline(200, 150);
+                            vline(200, 200);
+                            endpoint(300, 225);
+                            break;
+                        case 6:
+                            vline(150, 100);
+                            vline(150, 200);
+                            vline(150, 300);
+                            vline(450, 300);
+                            vline(450, 400);
+                            vline(450, 500);
+                            hline(150, 400);
+                            hline(250, 400);
+                            hline(350, 400);
+                            endpoint(300, 525);
+                            break;
+                        case 7:
+                            vline(150, 0);
+                            vline(150, 100);
+                            vline(150, 200);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(300, 500);
+                            vline(450, 0);
+                            vline(450, 100);
+                            vline(450, 200);
+                            endpoint(375, 150);
+                            break;
+                        case 8:
+                            hline(300, 400);
+                            hline(400, 400);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(500, 200);
+                            vline(500, 300);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            endpoint(400, 300);
+                            break;
+                        case 9:
+                            hline(100, 150);
+                            hline(200, 150);
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            hline(600, 300);
+                            hline(100, 450);
+                            hline(200, 450);
+                            hline(300, 450);
+                            hline(400, 450);
+                            endpoint(300, 525);
+                            break;
+                        case 10:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            hline(350, 450);
+                            hline(450, 450);
+                            endpoint(400, 300);
+                            break;
+                        case 11:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(200, 400);
+                            vline(400, 0);
+                            vline(400, 100);
+                            vline(400, 200);
+                            vline(400, 300);
+                            vline(600, 100);
+                            vline(600, 200);
+                            vline(600, 300);
+                            vline(600, 400);
+                            endpoint(700, 300);
+                            break;
+                        case 12:
+                            hline(150, 100);
+                            hline(250, 100);
+                            hline(350, 100);
+                            hline(450, 100);
+                            vline(550, 100);
+                            vline(550, 200);
+                            vline(550, 300);
+                            hline(250, 400);
+                            hline(350, 400);
+                            hline(450, 400);
+                            vline(250, 200);
+                            vline(250, 300);
+                            endpoint(400, 275);
+                            break;
+                        case 13:
+                            vline(150, 150);
+                            vline(150, 250);
+                            vline(150, 350);
+                            hline(150, 150);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            hline(150, 300);
+                            hline(250, 300);
+                            hline(350, 300);
+                            endpoint(300, 225);
+                            break;
+                        case 14:
+                            hline(0, 250);
+                            hline(100, 250);
+                            hline(200, 250);
+                            hline(400, 250);
+                            hline(500, 250);
+                            hline(600, 250);
+                            hline(700, 250);
+                            vline(300, 250);
+                            vline(300, 350);
+                            vline(400, 250);
+                            vline(400, 350);
+                            endpoint(350, 500);
+                            break;
+                        case 15:
+                            vline(100, 150);
+                            vline(100, 250);
+                            vline(100, 350);
+                            vline(200, 0);
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(300, 150);
+                            vline(300, 250);
+                            vline(300, 350);
+                            vline(400, 0);
+                            vline(400, 100);
+                            vline(400, 200);
+                            endpoint(350, 100);
+                            break;
+                        case 16:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            vline(200, 200);
+                            vline(600, 300);
+                            endpoint(400, 300);
+                            break;
+                        case 17:
+                            vline(350, 0);
+                            vline(350, 100);
+                            vline(350, 300);
+                            vline(350, 400);
+                            vline(350, 500);
+                            hline(350, 200);
+                            hline(450, 200);
+                            hline(550, 200);
+                            hline(450, 300);
+                            hline(550, 300);
+                            hline(650, 300);
+                            endpoint(700, 250);
+                            break;
+                        case 18:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(600, 100);
+                            vline(600, 200);
+                            hline(200, 100);
+                            hline(300, 100);
+                            hline(400, 100);
+                            hline(500, 100);
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 450);
+                            hline(500, 450);
+                            endpoint(400, 200);
+                            break;
+                        case 19:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            vline(550, 150);
+                            vline(550, 250);
+                            vline(550, 350);
+                            hline(250, 450);
+                            hline(350, 450);
+                            hline(450, 450);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(400, 150);
+                            vline(400, 250);
+                            endpoint(475, 225);
+                            break;
+                    }
+                    break;
+                case 2:
+                    switch (gamemode)
+                    {
+                        case 0:
+                            vline(400, 0);
+                            vline(400, 500);
+                            Clockvline(400, 100, 100, 400, 0, 2);
+                            endpoint(600, 300);
+                            break;
+                        case 1:
+                            hline(0, 300);
+                            hline(700, 300);
+                            Clockhline(100, 300, 100, 600, 0, 2);
+                            endpoint(400, 475);
+                            break;
+                        case 2:
+                            vline(300, 0);
+                            vline(300, 500);
+                            AIvline(300, 100, 100, 400, 0, 2);
+                            endpoint(525, 275);
+                            break;
+                        case 3:
+                            hline(100, 250);
+                            hline(200, 250);
+                            hline(500, 250);
+                            hline(600, 250);
+                            hline(700, 250);
+                            AIhline(300, 250, 300, 500, 0, 1);
+                            endpoint(425, 425);
+                            break;
+                        case 4:
+                            vline(250, 0);
+                            vline(250, 500);
+                            vline(500, 0);
+                            vline(500, 500);
+                            Clockvline(250, 100, 100, 400, 0, 2);
+                            Clockvline(500, 100, 100, 400, 0, 2);
+                            endpoint(675, 275);
+                            break;
+                        case 5:
+                            hline(150, 200);
+                            hline(250, 200);
+                            hline(350, 200);
+                            hline(450, 200);
+                            hline(550, 200);
+                            hline(150, 350);
+                            hline(250, 350);
+                            hline(350, 350);
+                            hline(450, 350);
+                            hline(550, 350);
+                            vline(150, 200);
+                            vline(150, 250);
+                            Clockvline(400, 100, 100, 300, 0, 2);
+                            endpoint(575, 275);
+                            break;
+                        case 6:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(200, 400);
+                            vline(500, 0);
+                            vline(500, 100);
+                            vline(500, 200);
+                            vline(500, 300);
+                            Clockhline(200, 300, 200, 400, 0, 2);
+                            AIhline(500, 450, 500, 700, 0, 1);
+                            endpoint(675, 175);
+                            break;
+                        case 7:
+                            hline(100, 150);
+                            hline(200, 150);
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(500, 150);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            hline(600, 400);
+                            AIvline(400, 150, 150, 300, 0, 2);
+                            Clockvline(250, 400, 400, 500, 0, 1);
+                            endpoint(625, 525);
+                            break;
+                        case 8:
+                            vline(350, 0);
+                            vline(350, 100);
+                            vline(350, 400);
+                            vline(350, 500);
+                            vline(550, 0);
+                            vline(550, 100);
+                            vline(550, 400);
+                            vline(550, 500);
+                            Clockvline(350, 100, 100, 300, 0, 2);
+                            AIvline(550, 100, 100, 300, 0, 2);
+                            endpoint(725, 300);
+                            break;
+                        case 9:
+                            hline(150, 300);
+                            hline(250, 300);
+                            hline(500, 300);
+                            hline(600, 300);
+                            hline(700, 300);
+                            Clockhline(150, 300, 150, 400, 0, 1);
+                            AIvline(350, 350, 350, 500, 0, 1);
+                            vline(450, 400);
+                            vline(450, 500);
+                            endpoint(600, 475);
+                            break;
+                        case 10:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(400, 200);
+                            vline(400, 300);
+                            vline(400, 400);
+                            vline(400, 500);
+                            vline(600, 100);
+                            vline(600, 200);
+                            vline(600, 300);
+                            Clockvline(300, 100, 100, 400, 0, 2);
+                            Clockvline(500, 100, 100, 400, 0, 2);
+                            endpoint(700, 525);
+                            break;
+                        case 11:
+                            hline(100, 200);
+                            hline(200, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(600, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            Clockhline(250, 200, 250, 350, 0, 1);
+                            AIhline(500, 400, 500, 600, 0, 1);
+                            endpoint(425, 525);
+                            break;
+                        case 12:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            vline(550, 350);
+                            Clockhline(150, 450, 150, 450, 0, 2);
+                            AIvline(400, 200, 200, 350, 0, 1);
+                            endpoint(475, 375);
+                            break;
+                        case 13:
+                            Clockvline(200, 100, 100, 400, 0, 3);
+                            Clockvline(350, 100, 100, 400, 0, 3);
+                            Clockvline(500, 100, 100, 400, 0, 3);
+                            Clockvline(650, 100, 100, 400, 0, 3);
+                            vline(450, 0);
+                            vline(450, 500);
+                            endpoint(725, 300);
+                            break;
+                        case 14:
+                            AIhline(100, 150, 100, 600, 0, 2);
+                            AIhline(100, 300, 100, 600, 0, 2);
+                            AIhline(100, 450, 100, 600, 0, 2);
+                            vline(700, 100);
+                            vline(700, 200);
+                            vline(700, 300);
+                            vline(700, 400);
+                            endpoint(750, 525);
+                            break;
+                        case 15:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            vline(200, 200);
+                            vline(200, 300);
+                            Clockvline(600, 150, 150, 350, 0, 2);
+                            AIhline(250, 300, 250, 450, 0, 1);
+                            endpoint(525, 325);
+                            break;
+                        case 16:
+                            vline(150, 100);
+                            vline(150, 200);
+                            vline(150, 300);
+                            vline(350, 0);
+                            vline(350, 100);
+                            vline(350, 200);
+                            vline(550, 100);
+                            vline(550, 200);
+                            vline(550, 300);
+                            Clockhline(150, 450, 150, 250, 0, 2);
+                            Clockhline(350, 100, 350, 450, 0, 2);
+                            AIvline(650, 100, 100, 400, 0, 2);
+                            endpoint(750, 75);
+                            break;
+                        case 17:
+                            hline(200, 150);
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(500, 150);
+                            hline(200, 450);
+                            hline(300, 450);
+                            hline(400, 450);
+                            hline(500, 450);
+                            Clockvline(250, 150, 150, 350, 0, 2);
+                            Clockvline(450, 150, 150, 350, 0, 2);
+                            AIvline(350, 150, 150, 350, 0, 1);
+                            endpoint(700, 300);
+                            break;
+                        case 18:
+                            vline(300, 100);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(500, 100);
+                            vline(500, 200);
+                            vline(500, 300);
+                            vline(500, 400);
+                            hline(300, 100);
+                            hline(400, 100);
+                            Clockhline(100, 500, 100, 600, 0, 3);
+                            AIvline(400, 200, 200, 400, 0, 2);
+                            endpoint(400, 150);
+                            break;
+                        case 19:
+                            hline(200, 150);
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(500, 150);
+                            hline(200, 450);
+                            hline(300, 450);
+                            hline(400, 450);
+                            hline(500, 450);
+                            vline(200, 150);
+                            vline(200, 250);
+                            vline(600, 250);
+                            Clockvline(400, 150, 150, 350, 0, 2);
+                            AIhline(200, 300, 200, 500, 0, 2);
+                            endpoint(500, 225);
+                            break;
+                    }
+                    break;
+                case 3:
+                    switch (gamemode)
+                    {
+                        case 0:
+                            vline(400, 0);
+                            vline(400, 100);
+                            vline(400, 300);
+                            vline(400, 400);
+                            vline(400, 500);
+                            blinkyvline(400, 200, 2);
+                            endpoint(600, 275);
+                            break;
+                        case 1:
+                            hline(0, 300);
+                            hline(100, 300);
+                            hline(200, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            hline(600, 300);
+                            hline(700, 300);
+                            blinkyhline(300, 300, 3);
+                            endpoint(350, 475);
+                            break;
+                        case 2:
+                            trippybox(250, 150, 300, 300, ref inabox);
+                            vline(400, 100);
+                            vline(400, 200);
+                            endpoint(650, 325);
+                            break;
+                        case 3:
+                            vline(300, 0);
+                            vline(300, 100);
+                            blinkyvline(300, 200, 2);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(300, 500);
+                            trippybox(350, 200, 200, 200, ref inabox);
+                            endpoint(625, 325);
+                            break;
+                        case 4:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            blinkyvline(400, 200, 2);
+                            blinkyvline(400, 300, 3);
+                            endpoint(675, 325);
+                            break;
+                        case 5:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(200, 400);
+                            vline(400, 100);
+                            vline(400, 200);
+                            vline(400, 300);
+                            vline(400, 400);
+                            blinkyhline(200, 300, 2);
+                            blinkyhline(300, 300, 3);
+                            trippybox(200, 100, 200, 200, ref inabox);
+                            endpoint(300, 425);
+                            break;
+                        case 6:
+                            vline(300, 0);
+                            vline(300, 100);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(300, 500);
+                            blinkyvline(300, 200, 2);
+                            Clockvline(550, 100, 100, 400, 0, 2);
+                            endpoint(700, 275);
+                            break;
+                        case 7:
+                            trippybox(100, 100, 600, 400, ref inabox);
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            vline(400, 100);
+                            vline(400, 200);
+                            endpoint(575, 425);
+                            break;
+                        case 8:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            vline(200, 200);
+                            vline(200, 300);
+                            blinkyvline(600, 200, 2);
+                            blinkyvline(600, 300, 2);
+                            trippybox(200, 200, 400, 200, ref inabox);
+                            endpoint(350, 300);
+                            break;
+                        case 9:
+                            vline(250, 0);
+                            vline(250, 100);
+                            vline(250, 200);
+                            blinkyvline(250, 300, 2);
+                            vline(250, 400);
+                            vline(250, 500);
+                            vline(500, 0);
+                            vline(500, 100);
+                            blinkyvline(500, 200, 3);
+                            vline(500, 300);
+                            vline(500, 400);
+                            vline(500, 500);
+                            AIhline(550, 450, 550, 650, 0, 1);
+                            endpoint(675, 125);
+                            break;
+                        case 10:
+                            blinkyhline(100, 200, 2);
+                            blinkyhline(200, 200, 3);
+                            blinkyhline(300, 200, 2);
+                            blinkyhline(400, 200, 3);
+                            blinkyhline(500, 200, 2);
+                            hline(600, 200);
+                            hline(700, 200);
+                            endpoint(400, 425);
+                            break;
+                        case 11:
+                            trippybox(200, 0, 200, 600, ref inabox);
+                            trippybox(400, 0, 200, 600, ref inabox);
+                            vline(400, 100);
+                            vline(400, 200);
+                            vline(400, 300);
+                            vline(400, 400);
+                            blinkyhline(200, 300, 2);
+                            endpoint(675, 325);
+                            break;
+                        case 12:
+                            vline(150, 150);
+                            vline(150, 250);
+                            vline(150, 350);
+                            hline(150, 150);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            vline(550, 350);
+                            blinkyhline(150, 450, 2);
+                            blinkyhline(450, 450, 3);
+                            hline(250, 450);
+                            hline(350, 450);
+                            endpoint(350, 300);
+                            break;
+                        case 13:
+                            vline(300, 100);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(300, 500);
+                            vline(500, 0);
+                            vline(500, 100);
+                            vline(500, 200);
+                            vline(500, 300);
+                            vline(500, 400);
+                            blinkyvline(300, 0, 2);
+                            blinkyvline(500, 500, 2);
+                            Clockhline(500, 300, 500, 650, 0, 2);
+                            trippybox(300, 0, 200, 600, ref inabox);
+                            endpoint(725, 225);
+                            break;
+                        case 14:
+                            hline(0, 350);
+                            blinkyhline(100, 350, 3);
+                            hline(200, 350);
+                            hline(300, 350);
+                            hline(400, 350);
+                            hline(500, 350);
+                            hline(600, 350);
+                            hline(700, 350);
+                            trippybox(150, 400, 500, 200, ref inabox);
+                            Clockvline(450, 400, 400, 500, 0, 1);
+                            endpoint(700, 525);
+                            break;
+                        case 15:
+                            vline(200, 0);
+                            vline(200, 100);
+                            blinkyvline(200, 200, 2);
+                            vline(200, 300);
+                            vline(200, 400);
+                            vline(200, 500);
+                            vline(450, 0);
+                            vline(450, 100);
+                            vline(450, 200);
+                            vline(450, 300);
+                            blinkyvline(450, 400, 3);
+                            vline(450, 500);
+                            endpoint(725, 525);
+                            break;
+                        case 16:
+                            trippybox(0, 200, 800, 200, ref inabox);
+                            hline(100, 200);
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(500, 200);
+                            hline(600, 200);
+                            hline(700, 200);
+                            blinkyhline(400, 200, 2);
+                            AIvline(300, 250, 250, 300, 0, 1);
+                            endpoint(400, 525);
+                            break;
+                        case 17:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            blinkyvline(550, 350, 2);
+                            hline(250, 450);
+                            hline(350, 450);
+                            hline(450, 450);
+                            hline(250, 300);
+                            hline(350, 300);
+                            trippybox(250, 150, 300, 300, ref inabox);
+                            endpoint(350, 225);
+                            break;
+                        case 18:
+                            hline(100, 200);
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            blinkyhline(600, 200, 2);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            hline(600, 400);
+                            blinkyhline(100, 400, 3);
+                            trippybox(100, 200, 600, 200, ref inabox);
+                            endpoint(400, 525);
+                            break;
+                        case 19:
+                            vline(250, 0);
+                            vline(250, 100);
+                            blinkyvline(250, 200, 2);
+                            vline(250, 300);
+                            vline(250, 400);
+                            vline(250, 500);
+                            vline(550, 0);
+                            vline(550, 100);
+                            vline(550, 200);
+                            blinkyvline(550, 300, 3);
+                            vline(550, 400);
+                            vline(550, 500);
+                            trippybox(250, 0, 300, 600, ref inabox);
+                            Clockhline(300, 300, 300, 450, 0, 2);
+                            endpoint(700, 325);
+                            break;
+                    }
+                    break;
+                case 4:
+                    switch (gamemode)
+                    {
+                        case 0:
+                            vline(300, 100);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(300, 400);
+                            StaticGhost(485, 285);
+                            endpoint(650, 300);
+                            break;
+                        case 1:
+                            vline(400, 0);
+                            vline(400, 100);
+                            vline(400, 200);
+                            ClockGhost(700, 500, 1);
+                            endpoint(600, 125);
+                            break;
+                        case 2:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            hline(200, 400);
+                            hline(300, 400);
+                            hline(400, 400);
+                            hline(500, 400);
+                            waypoints[0] = new Vector2(200, 300);
+                            waypoints[1] = new Vector2(600, 300);
+                            WayPointGhost(185, 285, 2, 2);
+                            endpoint(400, 300);
+                            break;
+                        case 3:
+                            StaticGhost(285, 185);
+                            StaticGhost(285, 385);
+                            vline(500, 150);
+                            vline(500, 250);
+                            vline(500, 350);
+                            ClockGhost2(700, 50, 1);
+                            endpoint(700, 450);
+                            break;
+                        case 4:
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            ClockGhost(700, 500, 1);
+                            ClockGhost2(50, 550, 1);
+                            endpoint(700, 125);
+                            break;
+                        case 5:
+                            vline(250, 0);
+                            vline(250, 100);
+                            vline(250, 400);
+                            vline(250, 500);
+                            Clockvline(250, 200, 200, 300, 0, 2);
+                            waypoints[0] = new Vector2(550, 100);
+                            waypoints[1] = new Vector2(550, 500);
+                            WayPointGhost(535, 85, 1, 2);
+                            endpoint(700, 300);
+                            break;
+                        case 6:
+                            StaticGhost(185, 135);
+                            StaticGhost(185, 335);
+                            StaticGhost(185, 535);
+                            StaticGhost(485, 35);
+                            StaticGhost(485, 235);
+                            StaticGhost(485, 435);
+                            endpoint(700, 300);
+                            break;
+                        case 7:
+                            AIhline(100, 300, 100, 500, 0, 2);
+                            hline(0, 300);
+                            hline(700, 300);
+                            ClockGhost(650, 450, 1);
+                            endpoint(400, 525);
+                            break;
+                        case 8:
+                            hline(100, 250);
+                            hline(200, 250);
+                            hline(300, 250);
+                            hline(400, 250);
+                            hline(500, 250);
+                            blinkyhline(600, 250, 2);
+                            waypoints[0] = new Vector2(100, 400);
+                            waypoints[1] = new Vector2(700, 400);
+                            WayPointGhost(85, 385, 2, 2);
+                            endpoint(400, 525);
+                            break;
+                        case 9:
+                            trippybox(200, 150, 400, 300, ref inabox);
+                            vline(400, 200);
+                            vline(400, 300);
+                            ClockGhost(700, 550, 1);
+                            endpoint(500, 300);
+                            break;
+                        case 10:
+                            vline(300, 100);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(500, 100);
+                            vline(500, 200);
+                            vline(500, 300);
+                            vline(500, 400);
+                            ClockGhost(700, 500, 1);
+                            ClockGhost2(700, 100, 1);
+                            endpoint(400, 525);
+                            break;
+                        case 11:
+                            hline(300, 150);
+                            hline(400, 150);
+                            hline(300, 450);
+                            hline(400, 450);
+                            waypoints[0] = new Vector2(300, 200);
+                            waypoints[1] = new Vector2(500, 200);
+                            waypoints[2] = new Vector2(500, 400);
+                            waypoints[3] = new Vector2(300, 400);
+                            WayPointGhost(285, 185, 2, 4);
+                            endpoint(400, 300);
+                            break;
+                        case 12:
+                            vline(300, 0);
+                            vline(300, 500);
+                            vline(500, 0);
+                            vline(500, 500);
+                            Clockvline(300, 100, 100, 400, 0, 2);
+                            Clockvline(500, 100, 100, 400, 0, 2);
+                            StaticGhost(385, 85);
+                            StaticGhost(385, 485);
+                            endpoint(700, 300);
+                            break;
+                        case 13:
+                            vline(300, 0);
+                            vline(300, 100);
+                            blinkyvline(300, 200, 2);
+                            vline(300, 300);
+                            vline(300, 400);
+                            vline(300, 500);
+                            ClockGhost(650, 500, 1);
+                            StaticGhost(485, 285);
+                            endpoint(650, 125);
+                            break;
+                        case 14:
+                            waypoints[0] = new Vector2(100, 500);
+                            waypoints[1] = new Vector2(700, 500);
+                            waypoints[2] = new Vector2(700, 100);
+                            waypoints[3] = new Vector2(400, 100);
+                            WayPointGhost(85, 485, 2, 4);
+                            AIvline(400, 200, 200, 350, 0, 1);
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            endpoint(600, 300);
+                            break;
+                        case 15:
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            StaticGhost(385, 235);
+                            ClockGhost(700, 550, 1);
+                            ClockGhost2(50, 550, 1);
+                            endpoint(400, 175);
+                            break;
+                        case 16:
+                            trippybox(0, 200, 800, 200, ref inabox);
+                            waypoints[0] = new Vector2(100, 300);
+                            waypoints[1] = new Vector2(700, 300);
+                            WayPointGhost(85, 285, 2, 2);
+                            Clockhline(100, 450, 100, 500, 0, 2);
+                            endpoint(400, 525);
+                            break;
+                        case 17:
+                            vline(550, 100);
+                            vline(550, 200);
+                            vline(550, 300);
+                            vline(550, 400);
+                            StaticGhost(385, 285);
+                            ClockGhost(700, 500, 1);
+                            ClockGhost2(700, 50, 1);
+                            waypoints[0] = new Vector2(100, 400);
+                            waypoints[1] = new Vector2(450, 400);
+                            WayPointGhost(85, 385, 2, 2);
+                            endpoint(700, 300);
+                            break;
+                        case 18:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            hline(200, 100);
+                            hline(300, 100);
+                            hline(400, 100);
+                            hline(500, 100);
+                            vline(600, 100);
+                            vline(600, 200);
+                            vline(600, 300);
+                            hline(300, 500);
+                            hline(400, 500);
+                            hline(500, 500);
+                            ClockGhost(750, 550, 1);
+                            ClockGhost2(50, 550, 1);
+                            endpoint(400, 300);
+                            break;
+                        case 19:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            vline(550, 150);
+                            vline(550, 250);
+                            vline(550, 350);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            blinkyhline(250, 450, 2);
+                            hline(350, 450);
+                            hline(450, 450);
+                            ClockGhost(700, 550, 1);
+                            ClockGhost2(50, 550, 1);
+                            waypoints[0] = new Vector2(600, 100);
+                            waypoints[1] = new Vector2(600, 500);
+                            WayPointGhost(585, 85, 2, 2);
+                            endpoint(400, 300);
+                            break;
+                    }
+                    break;
+                case 5:
+                    switch (gamemode)
+                    {
+                        case 0:
+                            fleeingendpoint(385, 285, 1);
+                            break;
+                        case 1:
+                            vline(250, 100);
+                            vline(250, 200);
+                            vline(250, 300);
+                            vline(250, 400);
+                            fleeingendpoint(485, 285, 1);
+                            break;
+                        case 2:
+                            hline(200, 200);
+                            hline(300, 200);
+                            hline(400, 200);
+                            hline(500, 200);
+                            fleeingendpointunbound(385, 285, 1);
+                            break;
+                        case 3:
+                            Clockvline(400, 100, 100, 400, 0, 2);
+                            vline(400, 0);
+                            vline(400, 500);
+                            fleeingendpoint(585, 285, 2);
+                            break;
+                        case 4:
+                            AIhline(100, 300, 100, 500, 0, 2);
+                            ClockGhost(700, 550, 1);
+                            fleeingendpoint(385, 435, 1);
+                            break;
+                        case 5:
+                            blinkyvline(300, 100, 2);
+                            blinkyvline(300, 300, 3);
+                            vline(300, 200);
+                            trippybox(300, 100, 300, 400, ref inabox);
+                            fleeingendpoint(485, 285, 1);
+                            break;
+                        case 6:
+                            StaticGhost(285, 185);
+                            StaticGhost(485, 385);
+                            StaticGhost(285, 385);
+                            StaticGhost(485, 185);
+                            fleeingendpointunbound(385, 285, 1);
+                            break;
+                        case 7:
+                            waypoints[0] = new Vector2(100, 300);
+                            waypoints[1] = new Vector2(700, 300);
+                            WayPointGhost(85, 285, 2, 2);
+                            vline(400, 100);
+                            vline(400, 200);
+                            vline(400, 300);
+                            vline(400, 400);
+                            fleeingendpoint(585, 435, 2);
+                            break;
+                        case 8:
+                            hline(150, 150);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            hline(550, 150);
+                            hline(150, 450);
+                            hline(250, 450);
+                            hline(350, 450);
+                            hline(450, 450);
+                            hline(550, 450);
+                            Clockhline(150, 300, 150, 550, 0, 2);
+                            ClockGhost2(700, 550, 1);
+                            fleeingendpoint(385, 285, 1);
+                            break;
+                        case 9:
+                            trippybox(0, 0, 800, 600, ref inabox);
+                            vline(300, 200);
+                            vline(300, 300);
+                            vline(500, 200);
+                            vline(500, 300);
+                            fleeingendpoint(385, 285, 1);
+                            break;
+                        case 10:
+                            ClockGhost(700, 550, 1);
+                            ClockGhost2(700, 50, 1);
+                            vline(300, 200);
+                            vline(300, 300);
+                            fleeingendpointunbound(485, 285, 1);
+                            break;
+                        case 11:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(600, 300);
+                            vline(600, 400);
+                            AIvline(400, 100, 100, 300, 0, 2);
+                            blinkyhline(300, 300, 2);
+                            blinkyhline(400, 300, 3);
+                            fleeingendpoint(585, 135, 2);
+                            break;
+                        case 12:
+                            Clockvline(200, 100, 100, 400, 0, 2);
+                            Clockvline(400, 100, 100, 400, 0, 2);
+                            Clockvline(600, 100, 100, 400, 0, 2);
+                            StaticGhost(285, 85);
+                            StaticGhost(485, 485);
+                            fleeingendpoint(685, 285, 2);
+                            break;
+                        case 13:
+                            waypoints[0] = new Vector2(100, 500);
+                            waypoints[1] = new Vector2(700, 500);
+                            waypoints[2] = new Vector2(700, 200);
+                            WayPointGhost(85, 485, 2, 3);
+                            ClockGhost(700, 50, 1);
+                            hline(200, 300);
+                            hline(300, 300);
+                            hline(400, 300);
+                            hline(500, 300);
+                            fleeingendpoint(385, 385, 2);
+                            break;
+                        case 14:
+                            trippybox(200, 100, 400, 400, ref inabox);
+                            AIhline(200, 300, 200, 400, 0, 2);
+                            ClockGhost2(50, 550, 1);
+                            StaticGhost(385, 385);
+                            fleeingendpointunbound(485, 185, 1);
+                            break;
+                        case 15:
+                            blinkyvline(250, 100, 2);
+                            blinkyvline(250, 300, 3);
+                            blinkyvline(550, 100, 3);
+                            blinkyvline(550, 300, 2);
+                            Clockhline(250, 200, 250, 450, 0, 1);
+                            ClockGhost(700, 550, 1);
+                            fleeingendpoint(385, 285, 2);
+                            break;
+                        case 16:
+                            hline(150, 200);
+                            hline(250, 200);
+                            hline(350, 200);
+                            hline(450, 200);
+                            hline(550, 200);
+                            hline(150, 400);
+                            hline(250, 400);
+                            hline(350, 400);
+                            hline(450, 400);
+                            hline(550, 400);
+                            waypoints[0] = new Vector2(100, 300);
+                            waypoints[1] = new Vector2(700, 300);
+                            WayPointGhost(85, 285, 2, 2);
+                            ClockGhost(700, 550, 1);
+                            ClockGhost2(700, 50, 1);
+                            fleeingendpoint(385, 285, 1);
+                            break;
+                        case 17:
+                            vline(200, 100);
+                            vline(200, 200);
+                            vline(200, 300);
+                            vline(200, 400);
+                            vline(600, 100);
+                            vline(600, 200);
+                            vline(600, 300);
+                            vline(600, 400);
+                            Clockvline(400, 100, 100, 400, 0, 2);
+                            AIhline(250, 500, 250, 450, 0, 2);
+                            trippybox(200, 100, 400, 400, ref inabox);
+                            ClockGhost(750, 550, 1);
+                            fleeingendpointunbound(385, 285, 1);
+                            break;
+                        case 18:
+                            StaticGhost(185, 285);
+                            StaticGhost(585, 285);
+                            StaticGhost(385, 135);
+                            StaticGhost(385, 435);
+                            blinkyhline(300, 300, 2);
+                            blinkyhline(400, 300, 3);
+                            ClockGhost(700, 550, 1);
+                            ClockGhost2(50, 550, 1);
+                            fleeingendpoint(385, 285, 2);
+                            break;
+                        case 19:
+                            vline(250, 150);
+                            vline(250, 250);
+                            vline(250, 350);
+                            hline(250, 150);
+                            hline(350, 150);
+                            hline(450, 150);
+                            vline(550, 150);
+                            vline(550, 250);
+                            blinkyvline(550, 350, 2);
+                            hline(250, 450);
+                            hline(350, 450);
+                            hline(450, 450);
+                            trippybox(250, 150, 300, 300, ref inabox);
+                            ClockGhost(750, 550, 1);
+                            waypoints[0] = new Vector2(100, 550);
+                            waypoints[1] = new Vector2(700, 550);
+                            WayPointGhost(85, 535, 2, 2);
+                            endpoint(400, 225);
+                            break;
+                    }
+                    break;
+            }
         }
         private void vline(int X, int Y)
         {
@@ -585,6 +1921,8 @@ namespace WindowsGame1
                 // trial.
                 if (gametype == "time trial" && gamemode>19)
                 {
+                    compare = gameclock;
+                    highscores();
                     gametype = "time trial success";
                     winnoise.Play();
                 }
@@ -1065,7 +2403,7 @@ namespace WindowsGame1
                 // Seconds under 10 get a leading zero, e.g. 3:07 instead of 3:7.
                 if (compare.Seconds >= 10)
                 {
-                    spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), (compare.Minutes.ToString() + " : " + compare.Seconds.ToString()), new Vector2(650, 285), Color.White);
+                    spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), (compare.Minutes.ToString() + " : " + compare.Seconds.ToString()), new Vector2(650, 150), Color.White);
                 }
                 else
                 {
@@ -1359,6 +2697,8 @@ namespace WindowsGame1
                                     gamer = SignedInGamer.SignedInGamers[j].Gamertag.ToString();
                             }
                         }
+                        credits[88] = "Dedicated Player -    " + gamer;
+                        credits[94] = "What kind of name is " + gamer+", anyway?";
                         gametype = "main menu";
                     }
                 }

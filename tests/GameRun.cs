@@ -16,6 +16,8 @@ namespace WindowsGame1.Tests
     /// </summary>
     public class GameRun : GameComponent
     {
+        // Games are exited, never disposed: a collected one would dispose itself and crash SDL.
+        static readonly List<Game1> finished = new List<Game1>();
         public readonly Game1 game;
         public readonly string storage = Directory.CreateTempSubdirectory().FullName;
         IEnumerator<object> steps;
@@ -26,6 +28,7 @@ namespace WindowsGame1.Tests
             : base(new Game1())
         {
             game = (Game1)Game;
+            finished.Add(game);
             Environment.SetEnvironmentVariable("STORAGE_ROOT", storage);
             Environment.SetEnvironmentVariable("GAMERTAG", "Tester");
             game.IsFixedTimeStep = false;
