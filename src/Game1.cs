@@ -1445,7 +1445,7 @@ namespace WindowsGame1
                             vline(400, 0);
                             vline(400, 100);
                             vline(400, 200);
-                            ClockGhost(700, 500, 1);
+                            ClockGhost(150, 350, 1);
                             endpoint(600, 125);
                             break;
                         case 2:
@@ -1468,7 +1468,7 @@ namespace WindowsGame1
                             vline(500, 150);
                             vline(500, 250);
                             vline(500, 350);
-                            ClockGhost2(700, 50, 1);
+                            ClockGhost2(450, 50, 1);
                             endpoint(700, 450);
                             break;
                         case 4:
@@ -1476,8 +1476,8 @@ namespace WindowsGame1
                             hline(300, 300);
                             hline(400, 300);
                             hline(500, 300);
-                            ClockGhost(700, 500, 1);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost(450, 500, 1);
+                            ClockGhost2(150, 350, 1);
                             endpoint(700, 125);
                             break;
                         case 5:
@@ -1504,7 +1504,7 @@ namespace WindowsGame1
                             AIhline(100, 300, 100, 500, 0, 2);
                             hline(0, 300);
                             hline(700, 300);
-                            ClockGhost(650, 450, 1);
+                            ClockGhost(450, 450, 1);
                             endpoint(400, 525);
                             break;
                         case 8:
@@ -1523,7 +1523,7 @@ namespace WindowsGame1
                             trippybox(200, 150, 400, 300, ref inabox);
                             vline(400, 200);
                             vline(400, 300);
-                            ClockGhost(700, 550, 1);
+                            ClockGhost(150, 350, 1);
                             endpoint(500, 300);
                             break;
                         case 10:
@@ -1535,8 +1535,8 @@ namespace WindowsGame1
                             vline(500, 200);
                             vline(500, 300);
                             vline(500, 400);
-                            ClockGhost(700, 500, 1);
-                            ClockGhost2(700, 100, 1);
+                            ClockGhost(150, 350, 1);
+                            ClockGhost2(700, 300, 1);
                             endpoint(400, 525);
                             break;
                         case 11:
@@ -1569,7 +1569,7 @@ namespace WindowsGame1
                             vline(300, 300);
                             vline(300, 400);
                             vline(300, 500);
-                            ClockGhost(650, 500, 1);
+                            ClockGhost(450, 500, 1);
                             StaticGhost(485, 285);
                             endpoint(650, 125);
                             break;
@@ -1591,8 +1591,8 @@ namespace WindowsGame1
                             hline(400, 300);
                             hline(500, 300);
                             StaticGhost(385, 235);
-                            ClockGhost(700, 550, 1);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost(450, 550, 1);
+                            ClockGhost2(150, 350, 1);
                             endpoint(400, 175);
                             break;
                         case 16:
@@ -1609,8 +1609,8 @@ namespace WindowsGame1
                             vline(550, 300);
                             vline(550, 400);
                             StaticGhost(385, 285);
-                            ClockGhost(700, 500, 1);
-                            ClockGhost2(700, 50, 1);
+                            ClockGhost(450, 500, 1);
+                            ClockGhost2(450, 50, 1);
                             waypoints[0] = new Vector2(100, 400);
                             waypoints[1] = new Vector2(450, 400);
                             WayPointGhost(85, 385, 2, 2);
@@ -1630,8 +1630,8 @@ namespace WindowsGame1
                             hline(300, 500);
                             hline(400, 500);
                             hline(500, 500);
-                            ClockGhost(750, 550, 1);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost(150, 350, 1);
+                            ClockGhost2(700, 300, 1);
                             endpoint(400, 300);
                             break;
                         case 19:
@@ -1647,8 +1647,8 @@ namespace WindowsGame1
                             blinkyhline(250, 450, 2);
                             hline(350, 450);
                             hline(450, 450);
-                            ClockGhost(700, 550, 1);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost(150, 350, 1);
+                            ClockGhost2(700, 300, 1);
                             waypoints[0] = new Vector2(600, 100);
                             waypoints[1] = new Vector2(600, 500);
                             WayPointGhost(585, 85, 2, 2);
@@ -1684,7 +1684,7 @@ namespace WindowsGame1
                             break;
                         case 4:
                             AIhline(100, 300, 100, 500, 0, 2);
-                            ClockGhost(700, 550, 1);
+                            ClockGhost(150, 350, 1);
                             fleeingendpoint(385, 435, 1);
                             break;
                         case 5:
@@ -1723,7 +1723,7 @@ namespace WindowsGame1
                             hline(450, 450);
                             hline(550, 450);
                             Clockhline(150, 300, 150, 550, 0, 2);
-                            ClockGhost2(700, 550, 1);
+                            ClockGhost2(450, 550, 1);
                             fleeingendpoint(385, 285, 1);
                             break;
                         case 9:
@@ -1735,8 +1735,8 @@ namespace WindowsGame1
                             fleeingendpoint(385, 285, 1);
                             break;
                         case 10:
-                            ClockGhost(700, 550, 1);
-                            ClockGhost2(700, 50, 1);
+                            ClockGhost(150, 350, 1);
+                            ClockGhost2(700, 300, 1);
                             vline(300, 200);
                             vline(300, 300);
                             fleeingendpointunbound(485, 285, 1);
@@ -1764,7 +1764,7 @@ namespace WindowsGame1
                             waypoints[1] = new Vector2(700, 500);
                             waypoints[2] = new Vector2(700, 200);
                             WayPointGhost(85, 485, 2, 3);
-                            ClockGhost(700, 50, 1);
+                            ClockGhost(150, 350, 1);
                             hline(200, 300);
                             hline(300, 300);
                             hline(400, 300);
@@ -1774,7 +1774,7 @@ namespace WindowsGame1
                         case 14:
                             trippybox(200, 100, 400, 400, ref inabox);
                             AIhline(200, 300, 200, 400, 0, 2);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost2(150, 350, 1);
                             StaticGhost(385, 385);
                             fleeingendpointunbound(485, 185, 1);
                             break;
@@ -1784,7 +1784,7 @@ namespace WindowsGame1
                             blinkyvline(550, 100, 3);
                             blinkyvline(550, 300, 2);
                             Clockhline(250, 200, 250, 450, 0, 1);
-                            ClockGhost(700, 550, 1);
+                            ClockGhost(150, 350, 1);
                             fleeingendpoint(385, 285, 2);
                             break;
                         case 16:
@@ -1801,8 +1801,7 @@ namespace WindowsGame1
                             waypoints[0] = new Vector2(100, 300);
                             waypoints[1] = new Vector2(700, 300);
                             WayPointGhost(85, 285, 2, 2);
-                            ClockGhost(700, 550, 1);
-                            ClockGhost2(700, 50, 1);
+                            ClockGhost(450, 550, 1);
                             fleeingendpoint(385, 285, 1);
                             break;
                         case 17:
@@ -1817,7 +1816,7 @@ namespace WindowsGame1
                             Clockvline(400, 100, 100, 400, 0, 2);
                             AIhline(250, 500, 250, 450, 0, 2);
                             trippybox(200, 100, 400, 400, ref inabox);
-                            ClockGhost(750, 550, 1);
+                            ClockGhost(150, 350, 1);
                             fleeingendpointunbound(385, 285, 1);
                             break;
                         case 18:
@@ -1827,8 +1826,8 @@ namespace WindowsGame1
                             StaticGhost(385, 435);
                             blinkyhline(300, 300, 2);
                             blinkyhline(400, 300, 3);
-                            ClockGhost(700, 550, 1);
-                            ClockGhost2(50, 550, 1);
+                            ClockGhost(450, 550, 1);
+                            ClockGhost2(150, 350, 1);
                             fleeingendpoint(385, 285, 2);
                             break;
                         case 19:
@@ -1845,7 +1844,7 @@ namespace WindowsGame1
                             hline(350, 450);
                             hline(450, 450);
                             trippybox(250, 150, 300, 300, ref inabox);
-                            ClockGhost(750, 550, 1);
+                            ClockGhost(150, 350, 1);
                             waypoints[0] = new Vector2(100, 550);
                             waypoints[1] = new Vector2(700, 550);
                             WayPointGhost(85, 535, 2, 2);
