@@ -357,7 +357,7 @@ namespace WindowsGame1
                 // Ending straight after beginning blocks until the player has chosen a storage
                 // device.
                 StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                if (device.IsConnected)
+                if (device != null && device.IsConnected)
                 {
                     StorageContainer container = device.OpenContainer("WindowsGame1");
                     string filepath = Path.Combine(container.Path, "lvlunlock.txt");
@@ -563,7 +563,7 @@ namespace WindowsGame1
                     lvlunlock = (world - 1) * 20 + gamemode + 1;
                     IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                     StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                    if (device.IsConnected)
+                    if (device != null && device.IsConnected)
                     {
                         StorageContainer container = device.OpenContainer("WindowsGame1");
                         StreamWriter Write = new StreamWriter(File.Open(Path.Combine(container.Path, "lvlunlock.txt"), FileMode.Create));
@@ -1944,10 +1944,10 @@ namespace WindowsGame1
                         gametype = "world tour success";
                         IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                         StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                        StorageContainer container = device.OpenContainer("WindowsGame1");
-                        string filepath = Path.Combine(container.Path, "lvlunlock.txt");
-                        if (device.IsConnected)
+                        if (device != null && device.IsConnected)
                         {
+                            StorageContainer container = device.OpenContainer("WindowsGame1");
+                            string filepath = Path.Combine(container.Path, "lvlunlock.txt");
                             StreamWriter Write = new StreamWriter(File.Open(filepath, FileMode.Create));
                             // 101 is above every level number (1-100), so every level-select cell
                             // unlocks.
@@ -2353,7 +2353,7 @@ namespace WindowsGame1
                     IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                     StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
                     int hmins=0, hsecs=0;
-                    if (device.IsConnected)
+                    if (device != null && device.IsConnected)
                     {
                         StorageContainer container = device.OpenContainer("WindowsGame1");
                         string filepath = Path.Combine(container.Path, "highscore" + world + ".txt");
@@ -2445,7 +2445,7 @@ namespace WindowsGame1
                     repeat = true;
                     IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                     StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                    if (device.IsConnected)
+                    if (device != null && device.IsConnected)
                     {
                         StorageContainer container = device.OpenContainer("WindowsGame1");
                         string filepath = Path.Combine(container.Path, "highscore" + world + ".txt");
@@ -2648,7 +2648,7 @@ namespace WindowsGame1
                                     keyspressed = false;
                                     IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                                     StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                                    if (device.IsConnected)
+                                    if (device != null && device.IsConnected)
                                     {
                                         StorageContainer container = device.OpenContainer("WindowsGame1");
                                         string filepath = Path.Combine(container.Path, "highscore" + world + ".txt");
@@ -2856,7 +2856,7 @@ namespace WindowsGame1
                 // the saved file.
                 IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                 StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                    if (device.IsConnected)
+                    if (device != null && device.IsConnected)
                     {
                         StorageContainer container = device.OpenContainer("WindowsGame1");
                         string filepath = Path.Combine(container.Path, "lvlunlock.txt");

@@ -36,10 +36,13 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public static class Guide
     {
+        // A test sets this to play a player who backs out of the selector, which then gives no device.
+        public static bool StorageDeviceSelectorCancelled;
+
         // There is one storage device, always connected, so the selector answers at once.
         public static IAsyncResult BeginShowStorageDeviceSelector(PlayerIndex player, AsyncCallback callback, object state)
         {
-            Task<StorageDevice> result = Task.FromResult(new StorageDevice());
+            Task<StorageDevice> result = Task.FromResult(StorageDeviceSelectorCancelled ? null : new StorageDevice());
             if (callback != null)
                 callback(result);
             return result;

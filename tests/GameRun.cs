@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using WindowsGame1;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -31,6 +32,7 @@ namespace WindowsGame1.Tests
             finished.Add(game);
             Environment.SetEnvironmentVariable("STORAGE_ROOT", storage);
             Environment.SetEnvironmentVariable("GAMERTAG", "Tester");
+            Guide.StorageDeviceSelectorCancelled = false;
             game.IsFixedTimeStep = false;
             game.Components.Add(this);
             VirtualPad.Attach();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace WindowsGame1.Tests
@@ -19,6 +20,12 @@ namespace WindowsGame1.Tests
                 yield return "Start";
                 Assert.Equal("main menu", run.Get<string>("gametype"));
                 Assert.Equal("Tester", run.Get<string>("gamer"));
+                Assert.Equal(7, run.Get<int>("lvlunlock"));
+                // The first frame after sign-in again, with the player backing out of the selector.
+                run.Set("loadedprogress", false);
+                Guide.StorageDeviceSelectorCancelled = true;
+                yield return 1;
+                Assert.True(run.Get<bool>("loadedprogress"));
                 Assert.Equal(7, run.Get<int>("lvlunlock"));
             }
             run.Run(script());

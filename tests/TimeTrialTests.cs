@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace WindowsGame1.Tests
@@ -15,8 +16,10 @@ namespace WindowsGame1.Tests
             {
                 yield return "Start";
                 yield return "Down";
+                Guide.StorageDeviceSelectorCancelled = true;
                 yield return "A";
                 Assert.Equal("time trial", run.Get<string>("gametype"));
+                Guide.StorageDeviceSelectorCancelled = false;
                 yield return "Up";
                 yield return "A";
                 Assert.Equal(0, run.Get<int>("gamemode"));

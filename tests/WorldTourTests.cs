@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace WindowsGame1.Tests
@@ -15,6 +16,10 @@ namespace WindowsGame1.Tests
                 yield return "Start";
                 yield return "A";
                 Assert.Equal("world tour", run.Get<string>("gametype"));
+                Guide.StorageDeviceSelectorCancelled = true;
+                yield return 2;
+                Assert.Equal(1, run.Get<int>("lvlunlock"));
+                Guide.StorageDeviceSelectorCancelled = false;
                 yield return "Right";
                 yield return "A";
                 Assert.Equal("Beat earlier levels to unlock later ones", run.Get<string>("dialoguetext"));
@@ -63,6 +68,17 @@ namespace WindowsGame1.Tests
                 yield return "A";
                 Assert.Equal(5, run.Get<int>("world"));
                 Assert.Equal(19, run.Get<int>("gamemode"));
+                // Backing out of the storage selector still ends the tour, and saves nothing.
+                Guide.StorageDeviceSelectorCancelled = true;
+                run.Set("greencircleX", 400f);
+                run.Set("greencircleY", 225f);
+                yield return 2;
+                Assert.Equal("world tour success", run.Get<string>("gametype"));
+                Assert.Equal("100", File.ReadAllText(run.File("lvlunlock.txt")).Trim());
+                Guide.StorageDeviceSelectorCancelled = false;
+                run.Set("gametype", "world tour");
+                run.Set("world", 5);
+                run.Set("gamemode", 19);
                 run.Set("greencircleX", 400f);
                 run.Set("greencircleY", 225f);
                 yield return 2;
