@@ -2382,8 +2382,8 @@ namespace WindowsGame1
                             Write.WriteLine(compare.Minutes.ToString());
                             Write.WriteLine(compare.Seconds.ToString());
                             Write.Close();
-                            container.Dispose();
                         }
+                        container.Dispose();
                     }
                 }
             }
