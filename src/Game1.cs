@@ -282,7 +282,7 @@ namespace WindowsGame1
             zoommatrix = Matrix.CreateScale(.8f);
             // A half-turn about the origin maps (x, y) to (-x, -y). The translation then gives
             // (800 - x, 600 - y), which turns the 800x600 screen upside down in place.
-            flipmatrix = Matrix.CreateRotationZ(3.1415927f) * Matrix.CreateTranslation(800, 600, 0);
+            flipmatrix = Matrix.CreateRotationZ(MathHelper.Pi) * Matrix.CreateTranslation(800, 600, 0);
             combomatrix = zoommatrix * locationmatrix;
 
             base.Initialize();
