@@ -2886,12 +2886,11 @@ namespace WindowsGame1
                     {
                         abuttonpressed = false;
                         pausenoise.Play();
-                        // Level number for the selected cell. (selectorpositiony + 2) / 2 is
-                        // integer division before the cast, so Math.Round leaves it unchanged:
-                        // rows 0-1 give world 1 and rows 8-9 give world 5. Even rows hold a
+                        // Level number for the selected cell. (selectorpositiony + 2) / 2 is integer
+                        // division: rows 0-1 give world 1 and rows 8-9 give world 5. Even rows hold a
                         // world's levels 1-10 and odd rows hold 11-20. Example: row 3, column 4
                         // gives (2-1)*20 + 5 + 10 = 35, which is playable only if lvlunlock >= 35.
-                        if ((int)(Math.Round((decimal)((selectorpositiony + 2) / 2), 0) - 1) * 20 + (selectorpositionx + 1) + (selectorpositiony % 2) * 10 <= lvlunlock)
+                        if (((selectorpositiony + 2) / 2 - 1) * 20 + (selectorpositionx + 1) + (selectorpositiony % 2) * 10 <= lvlunlock)
                         {
                             MediaPlayer.Stop();
                             toursong = Content.Load<Song>("Inline");
@@ -2899,7 +2898,7 @@ namespace WindowsGame1
                             // The fail count starts fresh with each level chosen from the grid.
                             fails = 0;
                             // Same row-to-world mapping as the unlock check.
-                            world = (int)(Math.Round((decimal)((selectorpositiony + 2) / 2), 0));
+                            world = (selectorpositiony + 2) / 2;
                             // gamemode is the zero-based level within the world: even rows give
                             // 0-9 and odd rows give 10-19.
                             if (selectorpositiony % 2 == 0)
@@ -3083,7 +3082,7 @@ namespace WindowsGame1
                         spriteBatch.Draw(lvlbox, new Rectangle(245 + (i * 50), 96+(j*50), 40, 40), Color.White);
                         // Same level-number formula as the selection check, so a cell shows a lock
                         // exactly when selecting it would be refused.
-                        if ((int)(Math.Round((decimal)((j + 2) / 2), 0) - 1) * 20 + (i + 1) + (j % 2) * 10 > lvlunlock)
+                        if (((j + 2) / 2 - 1) * 20 + (i + 1) + (j % 2) * 10 > lvlunlock)
                         {
                             spriteBatch.Draw(yellowlock, new Rectangle(245 + (i * 50), 96 + (j * 50), 40, 40), Color.White);
                         }
