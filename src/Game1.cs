@@ -2352,7 +2352,6 @@ namespace WindowsGame1
                 {
                     IAsyncResult result = Guide.BeginShowStorageDeviceSelector(player, null, null);
                     StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
-                    int hmins=0, hsecs=0;
                     if (device != null && device.IsConnected)
                     {
                         StorageContainer container = device.OpenContainer("WindowsGame1");
@@ -2361,20 +2360,18 @@ namespace WindowsGame1
                         if (File.Exists(filepath))
                         {
                             StreamReader Read = new StreamReader(filepath);
-                            hmins = int.Parse(Read.ReadLine());
-                            hsecs = int.Parse(Read.ReadLine());
+                            highscoremins = int.Parse(Read.ReadLine());
+                            highscoresecs = int.Parse(Read.ReadLine());
                             Read.Close();
                         }
                         else
                         {
-                            hmins = 99;
-                            hsecs = 99;
+                            highscoremins = 99;
+                            highscoresecs = 99;
                         }
-                        highscoremins = hmins;
-                        highscoresecs = hsecs; 
                         // A missing file is treated as 99 : 99, so any finished run replaces it.
                         // Ties do not overwrite.
-                        if (compare.Minutes < hmins || (compare.Minutes == hmins && compare.Seconds < hsecs))
+                        if (compare.Minutes < highscoremins || (compare.Minutes == highscoremins && compare.Seconds < highscoresecs))
                         {
                             highscoremins = compare.Minutes;
                             highscoresecs = compare.Seconds;
@@ -2669,9 +2666,8 @@ namespace WindowsGame1
             }
             if (gametype == "time trial" )
             {
-                string output = highscoremins + " : " + highscoresecs;
-                spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), output, new Vector2(650, 5), Color.White);
-                spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), (world).ToString(), new Vector2(150, 5), Color.White);
+                spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), highscoremins + " : " + highscoresecs, new Vector2(650, 5), Color.White);
+                spriteBatch.DrawString(Content.Load<SpriteFont>("gamefont"), world.ToString(), new Vector2(150, 5), Color.White);
             }
             if (gametype == "control screen")
             {
@@ -2693,7 +2689,7 @@ namespace WindowsGame1
                             if (SignedInGamer.SignedInGamers.Count >= j + 1)
                             {
                                 if (SignedInGamer.SignedInGamers[j].PlayerIndex == player)
-                                    gamer = SignedInGamer.SignedInGamers[j].Gamertag.ToString();
+                                    gamer = SignedInGamer.SignedInGamers[j].Gamertag;
                             }
                         }
                         credits[88] = "Dedicated Player -    " + gamer;
